@@ -216,8 +216,6 @@ public class RewardController : MonoBehaviour {
 
 					// Waypoints are marked as reached even with race mode off. Turning race mode
 					// on later keeps that progress.
-					if (raceToggle.isOn)
-						RaceInfo();
 
 				}
 				else {
@@ -225,6 +223,10 @@ public class RewardController : MonoBehaviour {
 				}
 			}
 		}
+		// The race info waits until every turn point has been checked, so that it tells the
+		// goal's state for this step.
+		if (repaintNeeded && raceToggle.isOn)
+			RaceInfo();
 		if(repaintNeeded || goalOpen != old_goalOpen)
 			RePaint();
 

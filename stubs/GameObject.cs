@@ -80,7 +80,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (!components.Any(required.type.IsInstanceOfType)) AddComponent(required.type);
+                if (GetComponent(required.type) == null) AddComponent(required.type);
             Component component = (Component)Activator.CreateInstance(type);
             component.gameObject = this;
             FillSerializable(component);
@@ -103,6 +103,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
         /// <summary>This object and its children, skipping inactive ones.</summary>
         public T[] GetComponentsInChildren<T>()
