@@ -116,7 +116,7 @@ public class GliderScene {
 		vario.AircraftController = aircraft;
 
 		village = Obj("Village", null, new Vector3(-300, 0, 300)).AddComponent<VillageController>();
-		village.house = Obj("House", null, new Vector3(-300, 0, 300));
+		village.house = Obj("House", null, village.transform.position);
 
 		GameObject benchmarkObject = Obj("Benchmark03", null);
 		benchmark = benchmarkObject.AddComponent<Benchmark03>();

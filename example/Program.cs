@@ -90,10 +90,10 @@ public static class Program {
 		foreach (MethodInfo method in methods) {
 			ParameterInfo[] parameters = method.GetParameters();
 			Type[] types = parameters.Select(p => p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType).ToArray();
-			if (types.Sum(t => t == typeof(Vector3) ? 3 : 1) != values.Length) continue;
+			if (types.Sum(Width) != values.Length) continue;
 			object[] args = new object[types.Length];
-			for (int i = 0, k = 0; i < types.Length; k += types[i] == typeof(Vector3) ? 3 : 1, i++)
-				args[i] = Value(values.Skip(k).Take(types[i] == typeof(Vector3) ? 3 : 1).ToArray(), types[i]);
+			for (int i = 0, k = 0; i < types.Length; k += Width(types[i]), i++)
+				args[i] = Value(values.Skip(k).Take(Width(types[i])).ToArray(), types[i]);
 			object result = method.Invoke(target, args);
 			if (method.ReturnType != typeof(void))
 				Console.WriteLine(Print(result));
@@ -105,8 +105,11 @@ public static class Program {
 		throw new ArgumentException("wrong number of values");
 	}
 
+	/// <summary>How many typed values a parameter of this type takes.</summary>
+	static int Width(Type type) => type == typeof(Vector3) ? 3 : 1;
+
 	static object Value(string[] values, Type type) {
-		if (values.Length != (type == typeof(Vector3) ? 3 : 1)) throw new ArgumentException("wrong number of values");
+		if (values.Length != Width(type)) throw new ArgumentException("wrong number of values");
 		if (type == typeof(Vector3))
 			return new Vector3(float.Parse(values[0]), float.Parse(values[1]), float.Parse(values[2]));
 		return Convert.ChangeType(values[0], type);
