@@ -24,7 +24,10 @@ public class VariometerController : MonoBehaviour {
 
 	AudioSource VarioAudioSource;
 
-	int VarioTimeIndex;
+	float VarioTimeIndex;
+
+	// The source's pitch does not reach samples made in OnAudioFilterRead, so the tone reads it here.
+	float varioPitch = 1f;
 
 	void Start()
 	{
@@ -82,6 +85,7 @@ public class VariometerController : MonoBehaviour {
 		float pitch = 2.5f + (rise / 4);
 		if(pitch < 1.0f) pitch = 1.0f;
 		VarioAudioSource.pitch = pitch;
+		varioPitch = pitch;
 
 	}
 
@@ -102,20 +106,21 @@ public class VariometerController : MonoBehaviour {
 
 
 			
-			// The index wraps at 88200 samples (2 s). That is exactly 800 cycles at 400 Hz and
-			// 2000 at 1000 Hz, so both sines stay continuous across the wrap.
-			VarioTimeIndex++;
+			// The index moves by the pitch each sample and wraps at 88200 (2 s at pitch 1). That is
+			// exactly 800 cycles at 400 Hz and 2000 at 1000 Hz, so both sines stay continuous
+			// across the wrap.
+			VarioTimeIndex += varioPitch;
 
 			//if the time index crosses the wave length
 			if (VarioTimeIndex >= (sampleRate * waveLengthInSeconds))
 			{
-				//turn the time back to 0
-				VarioTimeIndex = 0;
+				//turn the time back by the wave length
+				VarioTimeIndex -= sampleRate * waveLengthInSeconds;
 			}
 		}
 	}
 
-	public float CreateSine(int timeIndex, float frequency, float sampleRate)
+	public float CreateSine(float timeIndex, float frequency, float sampleRate)
 	{
 		return Mathf.Sin(2 * Mathf.PI * timeIndex * frequency / sampleRate);
 	}

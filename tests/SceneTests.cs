@@ -358,6 +358,9 @@ public class SceneTests : IDisposable {
 		float[] data = source.ReadAudio(3, 2);
 		Assert.Equal(Mathf.Sin(2 * Mathf.PI * 400 / 44100f), data[2], 5);
 		Assert.Equal(Mathf.Sin(2 * Mathf.PI * 2 * 1000 / 44100f), data[5], 5);
+		scene.vario.SetVarioPitch(4);
+		data = source.ReadAudio(2, 1);
+		Assert.Equal(Mathf.Sin(2 * Mathf.PI * 6.5f * 400 / 44100f), data[1], 5);
 
 		scene.vario.VarioToggle();
 		Assert.False(source.isPlaying);
