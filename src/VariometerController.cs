@@ -26,7 +26,8 @@ public class VariometerController : MonoBehaviour {
 
 	float VarioTimeIndex;
 
-	// The source's pitch does not reach samples made in OnAudioFilterRead, so the tone reads it here.
+	// The source's pitch does not reach samples made in OnAudioFilterRead, and that method runs on
+	// the audio thread, which may not read the source. So SetVarioPitch keeps a copy here.
 	float varioPitch = 1f;
 
 	void Start()
