@@ -3,7 +3,6 @@ using UnityEngine;
 using System.IO;
 using System.Text;
 using UnityEngine.UI;
-using UnityEngine.UI;
 using TMPro;
 
 
@@ -60,7 +59,6 @@ public class LanguageChangerController : MonoBehaviour {
 		int i = 0;
 		bool found = false;
 		string wordOut = "";
-		int myLength = Dictionary.Length;
 
 		// The loop stops before the last row, so the trailing empty pair is never matched and an
 		// empty label is never rewritten. Any new pair has to go above that row.
@@ -72,7 +70,7 @@ public class LanguageChangerController : MonoBehaviour {
 				wordOut = Dictionary[i][toLang];
 			}
 			i++;
-		} while (!found && i < myLength -1);
+		} while (!found && i < Dictionary.Length -1);
 
 		if (found == false)
 			wordOut = wordIn;
@@ -111,8 +109,8 @@ public class LanguageChangerController : MonoBehaviour {
 			// that is hidden at this moment stays in the old language.
 			foreach (UnityEngine.UI.Text component in uiTexts) {
 				if (toEnglish)
-					component.text = translate((component.text),0,1);
-				else component.text = translate((component.text), 1, 0);
+					component.text = translate(component.text,0,1);
+				else component.text = translate(component.text, 1, 0);
 			}
 		}
 	}
