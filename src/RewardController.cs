@@ -189,10 +189,10 @@ public class RewardController : MonoBehaviour {
 
 
 	    Vector3 direction;
-		Vector3 previousDirection;
+		Vector3 offset;
 		string myMessage;
 		string s2;
-		string lang2 = LanguageChangerController.SelectedLanguage; ;
+		string lang2 = LanguageChangerController.SelectedLanguage;
 
 		bool repaintNeeded = false;
 		bool old_goalOpen = goalOpen;
@@ -204,8 +204,8 @@ public class RewardController : MonoBehaviour {
 		for (int i = 0; i < numWaypoints -1; i++) {
 
 			if (!wayPointData[i].reached) {
-				previousDirection = glider.transform.position - wayPointData[i].waypoint.transform.position;
-				direction = new Vector3(previousDirection.x, 0, previousDirection.z);
+				offset = glider.transform.position - wayPointData[i].waypoint.transform.position;
+				direction = new Vector3(offset.x, 0, offset.z);
 				// Only the horizontal distance counts, so a turn point is reached at any height
 				// inside its cylinder.
 				if (direction.magnitude <= radius) {
@@ -234,13 +234,13 @@ public class RewardController : MonoBehaviour {
 
 
 		if (goalOpen && !taskFinished && raceToggle.isOn) {
-			previousDirection = glider.transform.position - wayPointData[numWaypoints - 1].waypoint.transform.position;
-			direction = new Vector3(previousDirection.x, 0, previousDirection.z);
+			offset = glider.transform.position - wayPointData[numWaypoints - 1].waypoint.transform.position;
+			direction = new Vector3(offset.x, 0, offset.z);
 			if (direction.magnitude <= radius) {
 			
 				if (lang2 == "Deutsch") {
 					s2 = "Gratuliere!\nAufgabe in {0} Sekunden geschlossen";
-				} else s2 = "Gratulation!\nTask finished in " + (gameTime).ToString("0.00") + " seconds";
+				} else s2 = "Gratulation!\nTask finished in " + gameTime.ToString("0.00") + " seconds";
 				// Only the German string has a {0} placeholder. The English one already holds the
 				// time, and Format leaves it unchanged.
 				myMessage = string.Format(s2, gameTime.ToString("0.00"));
