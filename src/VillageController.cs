@@ -16,7 +16,7 @@ public class VillageController : MonoBehaviour {
 
         for(int i=0; i<NUM_HOUSES_X; i++) {
             for(int j=0; j<NUM_HOUSES_Z; j++) {
-                GameObject newHouse = Instantiate(house) as GameObject;
+                GameObject newHouse = Instantiate(house);
                 float xPos = gameObject.transform.position.x + (i-2f) * spacing;
                 float zPos = gameObject.transform.position.z + (j-1.5f) * spacing;
                 newHouse.transform.position = new Vector3(xPos,0,zPos);

@@ -12,7 +12,7 @@ namespace UnityEngine
         public string name;
 
         /// <summary>A copy of the original in the scene.</summary>
-        public static Object Instantiate(Object original) => ((GameObject)original).Copy(original.name + "(Clone)", null);
+        public static GameObject Instantiate(GameObject original) => original.Copy(original.name + "(Clone)", null);
     }
 
     public class Component : Object
