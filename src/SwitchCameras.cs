@@ -12,7 +12,7 @@ public class SwitchCameras : MonoBehaviour {
     public Camera Camera3;
 
 
-    private Camera[] Cameras = new Camera[4];
+    private Camera[] Cameras = new Camera[NUM_CAMERAS];
 
 
     public GameObject objectToFollow;
