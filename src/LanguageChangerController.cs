@@ -132,9 +132,8 @@ public class LanguageChangerController : MonoBehaviour {
 		string filePath = Application.persistentDataPath + "/ThermikTrainerLanguage.json";
 
 		if (File.Exists(filePath)) {
-			string fileContents;
 			byte[] bytes = File.ReadAllBytes(filePath);
-			fileContents = Encoding.UTF8.GetString(bytes);
+			string fileContents = Encoding.UTF8.GetString(bytes);
 
 			myLanguageOnDisk.CreateFromJson(fileContents);
 

@@ -92,9 +92,8 @@ public class SettingsController : MonoBehaviour {
 		string filePath = Application.persistentDataPath + fileName;
 
 		if (File.Exists(filePath)) {
-			string fileContents;
 			byte[] bytes = File.ReadAllBytes(filePath);
-			fileContents = Encoding.UTF8.GetString(bytes);
+			string fileContents = Encoding.UTF8.GetString(bytes);
 
 			mySettingsOnDisk.CreateFromJson(fileContents);
 
